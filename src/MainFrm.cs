@@ -9,6 +9,7 @@ using CsTTPlayer.control;
 using CsTTPlayer.lrc;
 using CsTTPlayer.Properties;
 using CsTTPlayer.lrcScreen;
+using CsTTPlayer.framework;
 using System.Threading;
 using System.Drawing;
 
@@ -183,7 +184,6 @@ namespace CsTTPlayer
         {
             UcButton item = (UcButton)sender;
             int type = item.EventCode;
-            MessageBox.Show(type.ToString());
             switch ((CsPlayUtils.EventType)type)
             {
                 case CsPlayUtils.EventType.WinClose:
@@ -228,7 +228,9 @@ namespace CsTTPlayer
             btPause.Click += new EventHandler(btPause_Click);
 
             btClose = Utils.GetButtonByActionType(this, CsPlayUtils.EventType.WinClose);
+            btClose.MouseClick += new MouseEventHandler(bt_MouseClick);
             btMin = Utils.GetButtonByActionType(this, CsPlayUtils.EventType.WinMin);
+            btMin.MouseClick += new MouseEventHandler(bt_MouseClick);
             btNext = Utils.GetButtonByActionType(this, CsPlayUtils.EventType.PlayNext);
             btNext.Click+=new EventHandler(btNext_Click);
 
@@ -403,7 +405,7 @@ namespace CsTTPlayer
                     // "A" and "B" give …/lrc/A - B.lrc. Missing tags become empty strings, not
                     // null.
                     string key = author.Trim() + " - " + title.Trim();
-                    _lrcFile = Application.StartupPath.Replace("\\", "/") + "/lrc/" + key + ".lrc";
+                    _lrcFile = SysSetting.GetLrcPath() + key + ".lrc";
 
                     lrcFrm.GetLrcWindow.Player = m_pAudioplay;
 

@@ -123,6 +123,14 @@ namespace CsBrower
             InitializeComponent();
 
         }
+
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            webBrowser1.ProgressChanged += new WebBrowserProgressChangedEventHandler(webBrowser1_ProgressChanged);
+            webBrowser1.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(webBrowser1_DocumentCompleted);
+            webBrowser1.NewWindow += new CancelEventHandler(webBrowser1_NewWindow);
+            webBrowser1.BeforeNewWindow += new EventHandler(webBrowser1_BeforeNewWindow);
+        }
         #region HTM解析部分
         private void webBrowser1_ProgressChanged(object sender, WebBrowserProgressChangedEventArgs e)
         {

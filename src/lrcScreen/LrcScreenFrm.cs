@@ -237,9 +237,9 @@ namespace CsTTPlayer.lrcScreen
                     Graphics temp = Graphics.FromImage(b_text);
                     temp.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
                     temp.SmoothingMode = SmoothingMode.AntiAlias;
-                    // Needs font\font.gif under the startup folder. If it is missing, FromFile
+                    // Needs font/font.gif under the startup folder. If it is missing, FromFile
                     // throws, the catch below drops this pass, and the outer loop tries again.
-                    TextureBrush textur = new TextureBrush(Image.FromFile(Application.StartupPath + "\\font\\font.gif"));//加载皮肤
+                    TextureBrush textur = new TextureBrush(Image.FromFile(Application.StartupPath + "/font/font.gif"));//加载皮肤
                     temp.DrawString(text, font, textur, new RectangleF(0, 0, sf.Width, sf.Height));
                     // The second copy is drawn one pixel up and to the left to thicken the glyphs.
                     temp.DrawString(text, font, textur, new RectangleF(-1, -1, sf.Width, sf.Height));
