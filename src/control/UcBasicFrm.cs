@@ -95,7 +95,9 @@ namespace CsTTPlayer.control
                 case "volSlider":
                     return volSlider = new UcSliderBar();
                 case "ucSpectrum":
-                    return ucSpectrum = new UcSpectrum();
+                    ucSpectrum = new UcSpectrum();
+                    ucSpectrum.BackImage = new Bitmap(SkinFile(item, "backImage"));
+                    return ucSpectrum;
                 case "ucTime":
                     return ucTime = new UcTime();
                 case "ucTitle":
@@ -152,19 +154,6 @@ namespace CsTTPlayer.control
                 return;
             this.Location = new Point(dragLocation.X + Control.MousePosition.X - dragStart.X,
                 dragLocation.Y + Control.MousePosition.Y - dragStart.Y);
-        }
-
-        /// <summary>
-        /// A bound window moves with this one; binding it again replaces its binding.
-        /// </summary>
-        public void BindSonFrame(Form son, BindTypes type)
-        {
-            sonFrames[son] = type;
-        }
-
-        protected override void OnLocationChanged(EventArgs e)
-        {
-            base.OnLocationChanged(e);
             foreach (KeyValuePair<Form, BindTypes> son in sonFrames)
             {
                 if (son.Value == BindTypes.Right)
@@ -172,6 +161,15 @@ namespace CsTTPlayer.control
                 else
                     son.Key.Location = this.Location;
             }
+        }
+
+        /// <summary>
+        /// A bound window moves with this one when it is dragged; binding it again replaces its
+        /// binding.
+        /// </summary>
+        public void BindSonFrame(Form son, BindTypes type)
+        {
+            sonFrames[son] = type;
         }
 
         private bool InGrip(Point p)

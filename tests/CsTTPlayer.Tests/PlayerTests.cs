@@ -1,30 +1,226 @@
 using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using AxWMPLib;
 using CsTTPlayer;
+using CsTTPlayer.common;
 using CsTTPlayer.control;
 using CsTTPlayer.lrc;
 using WMPLib;
 using Xunit;
 
+/// <summary>
+/// The main window and its playlist, started as Program starts them.
+/// </summary>
 public class PlayerTests
 {
-    [Fact]
-    public void DoubleClickPlaysPauseStopsAndTimeAndTitleFollow()
-    {
-        string dir = Ui.NewFolder();
-        MainFrm frm = Ui.OpenPlayer(Ui.MakeSong(dir, "Song A", "Singer", 30));
-        AxWindowsMediaPlayer player = Ui.Field<AxWindowsMediaPlayer>(frm, "m_pAudioplay");
-        UcPlayList playList = Ui.Field<UcPlayList>(frm, "playList1");
-        ListBox songs = (ListBox)playList.Controls[0];
+    private static readonly string dir = Ui.NewFolder();
 
-        songs.SelectedIndex = 0;
+    private MainFrm frm;
+    private AxWindowsMediaPlayer player;
+    private UcPlayList playList;
+    private ListBox songs;
+
+    private void Open(params string[] files)
+    {
+        frm = Ui.OpenPlayer(files);
+        player = Ui.Field<AxWindowsMediaPlayer>(frm, "m_pAudioplay");
+        playList = Ui.Field<UcPlayList>(frm, "playList1");
+        songs = (ListBox)playList.Controls[0];
+    }
+
+    private UcButton Button(CsPlayUtils.EventType type)
+    {
+        return Utils.GetButtonByActionType(frm, type);
+    }
+
+    private void DoubleClick(int index)
+    {
+        songs.SelectedIndex = index;
         Ui.Raise(songs, "OnDoubleClick", EventArgs.Empty);
+    }
+
+    private string Playing()
+    {
+        return player.currentMedia.getItemInfo("Title");
+    }
+
+    [Fact]
+    public void AddFolderListsItsTaggedSongs()
+    {
+        string folder = Ui.NewFolder();
+        Directory.CreateDirectory(Path.Combine(folder, "sub"));
+        Ui.MakeSong(folder, "One", "Singer", 5);
+        Ui.MakeSong(Path.Combine(folder, "sub"), "Two", "Band", 5);
+        File.WriteAllText(Path.Combine(folder, "notes.txt"), "not a song");
+        Open();
+
+        playList.AddFolder(folder);
+        Ui.Until(() => songs.Items.Count == 2 && Application.OpenForms.OfType<CsTTPlayer.songSearch.SongSearchFrm>().Count() == 0);
+
+        Assert.Equal(new[] { "Singer - One", "Band - Two" }, songs.Items.Cast<string>());
+        Assert.Equal("Band", playList.GetPlaySongList[1].Author);
+        frm.Close();
+    }
+
+    [Fact]
+    public void CancelStopsTheFolderSearch()
+    {
+        string folder = Ui.NewFolder();
+        for (int i = 0; i < 200; i++)
+            File.WriteAllText(Path.Combine(folder, i + ".txt"), "");
+        Ui.MakeSong(folder, "Late", "Singer", 5);
+        Open();
+
+        playList.AddFolder(folder);
+        Form search = Application.OpenForms.OfType<CsTTPlayer.songSearch.SongSearchFrm>().Single();
+        search.Controls.OfType<Button>().Single().PerformClick();
+        Ui.Pump(500);
+
+        Assert.True(playList.StopSearch);
+        Assert.Empty(songs.Items);
+        frm.Close();
+    }
+
+    [Fact]
+    public void DoubleClickPlaysPauseHoldsAndTimeAndTitleFollow()
+    {
+        Open(Ui.MakeSong(dir, "Song A", "Singer", 30));
+        UcButton play = Button(CsPlayUtils.EventType.Play);
+        UcButton pause = Button(CsPlayUtils.EventType.Pause);
+        Assert.True(play.Visible);
+        Assert.False(pause.Visible);
+
+        DoubleClick(0);
         Ui.Pump(1200);
 
         Assert.Equal(WMPPlayState.wmppsPlaying, player.playState);
+        Assert.False(play.Visible);
+        Assert.True(pause.Visible);
         Assert.Equal("Singer - Song A", Ui.Field<UcTitle>(frm, "ucTitle").SongTitle);
         Assert.Equal("00:01 / 00:30", Ui.Field<UcTime>(frm, "ucTime").Text);
+
+        pause.PerformClick();
+        double held = player.Ctlcontrols.currentPosition;
+        Ui.Pump(300);
+        Assert.Equal(WMPPlayState.wmppsPaused, player.playState);
+        Assert.Equal(held, player.Ctlcontrols.currentPosition);
+        Assert.True(play.Visible);
+
+        play.PerformClick();
+        Assert.Equal(WMPPlayState.wmppsPlaying, player.playState);
+        frm.Close();
+    }
+
+    [Fact]
+    public void NextAndPreviousMoveThroughTheListAndStopAtItsEnds()
+    {
+        Open(Ui.MakeSong(dir, "First", "S", 30), Ui.MakeSong(dir, "Second", "S", 30));
+        DoubleClick(0);
+
+        Button(CsPlayUtils.EventType.PlayNext).PerformClick();
+        Assert.Equal("Second", Playing());
+        Assert.Equal(1, playList.CurPlayIndex);
+        Button(CsPlayUtils.EventType.PlayNext).PerformClick();
+        Assert.Equal("Second", Playing());
+
+        Button(CsPlayUtils.EventType.PlayPrev).PerformClick();
+        Button(CsPlayUtils.EventType.PlayPrev).PerformClick();
+        Assert.Equal("First", Playing());
+        Assert.Equal(WMPPlayState.wmppsPlaying, player.playState);
+        frm.Close();
+    }
+
+    [Fact]
+    public void OrderModeAdvancesNearTheEndAndSingleLoopRepeats()
+    {
+        Open(Ui.MakeSong(dir, "Short 1", "S", 3), Ui.MakeSong(dir, "Short 2", "S", 3));
+        DoubleClick(0);
+        Ui.Until(() => playList.CurPlayIndex == 1);
+        Assert.Equal("Short 2", Playing());
+
+        ContextMenu menu = songs.ContextMenu;
+        menu.MenuItems[1].MenuItems[0].PerformClick();   // 单曲循环
+        Assert.Equal(CsPlayUtils.PlayModeTypes.PlaySingleRound, playList.GetPlayMode);
+        Ui.Pump(1500);
+        Assert.Equal("Short 2", Playing());
+        Assert.True(player.Ctlcontrols.currentPosition < 1.2);
+        frm.Close();
+    }
+
+    [Fact]
+    public void SeekAndVolumeSlidersDriveThePlayer()
+    {
+        Open(Ui.MakeSong(dir, "Long", "S", 200));
+        DoubleClick(0);
+        UcSliderBar song = Ui.Field<UcSliderBar>(frm, "songSlider");
+        UcSliderBar volume = Ui.Field<UcSliderBar>(frm, "volSlider");
+
+        Ui.Click(song, (song.Width - 12) / 2);
+        Assert.InRange(player.Ctlcontrols.currentPosition, 95, 105);
+
+        Ui.Click(volume, 0);
+        Assert.Equal(0, player.settings.volume);
+        frm.Close();
+    }
+
+    [Fact]
+    public void SpectrumRunsWhilePlayingAndAClickTogglesBarsAndLines()
+    {
+        Open(Ui.MakeSong(dir, "Bars", "S", 30));
+        UcSpectrum spectrum = Ui.Field<UcSpectrum>(frm, "ucSpectrum");
+        DoubleClick(0);
+        Ui.Pump(300);
+        Assert.NotNull(Ui.Field<int[]>(spectrum, "rndBar"));
+
+        Ui.Raise(spectrum, "OnClick", EventArgs.Empty);
+        Assert.Equal(UcSpectrum.ChatTypes.lineType, spectrum.ChatType);
+        Ui.Raise(spectrum, "OnClick", EventArgs.Empty);
+        Assert.Equal(UcSpectrum.ChatTypes.barType, spectrum.ChatType);
+        frm.Close();
+    }
+
+    [Fact]
+    public void DraggingTheWindowCarriesTheLyricWindowAtItsRight()
+    {
+        Open();
+        LrcFrm lrcFrm = Ui.Field<LrcFrm>(frm, "lrcFrm");
+        Assert.True(lrcFrm.Visible);
+        Point from = frm.Location;
+
+        Ui.Drag(frm, new Point(150, 300), -30, 20);
+
+        Assert.Equal(new Point(from.X - 30, from.Y + 20), frm.Location);
+        Assert.Equal(new Point(frm.Right, frm.Top), lrcFrm.Location);
+        frm.Close();
+    }
+
+    [Fact]
+    public void MinimiseAndCloseButtonsWork()
+    {
+        Open();
+        Ui.Click(Button(CsPlayUtils.EventType.WinMin));
+        Ui.Until(() => frm.WindowState == FormWindowState.Minimized);
+
+        Ui.Click(Button(CsPlayUtils.EventType.WinClose));
+        Assert.True(frm.IsDisposed);
+    }
+
+    [Fact]
+    public void ClosingSavesTheListsAndTheNextStartShowsThem()
+    {
+        Open(Ui.MakeSong(dir, "Kept", "S", 30));
+        playList.GetPlaySongList[0].Author = "Kept by";
+        frm.Close();
+
+        frm = new MainFrm();
+        frm.Show();
+        Ui.Pump(200);
+        UcPlayList reopened = Ui.Field<UcPlayList>(frm, "playList1");
+        Assert.Equal("Kept by", reopened.GetPlaySongList[0].Author);
+        Assert.Equal("Kept by - Kept", ((ListBox)reopened.Controls[0]).Items[0]);
         frm.Close();
     }
 }

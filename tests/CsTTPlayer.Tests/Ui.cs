@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -48,6 +49,18 @@ static class Ui
     public static void Click(Control control, int x = 5)
     {
         Raise(control, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, 5, 0));
+    }
+
+    /// <summary>Drags with the left button from a point of the control, moving the pointer.</summary>
+    public static void Drag(Control control, Point from, int dx, int dy)
+    {
+        Point start = control.PointToScreen(from);
+        Cursor.Position = start;
+        Raise(control, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+        Cursor.Position = new Point(start.X + dx, start.Y + dy);
+        Pump(50);
+        Raise(control, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, from.X + dx, from.Y + dy, 0));
+        Raise(control, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, from.X + dx, from.Y + dy, 0));
     }
 
     public static T Field<T>(object owner, string name)
