@@ -8,7 +8,6 @@ namespace CsTTPlayer
         [STAThread]
         static void Main()
         {
-            Application.EnableVisualStyles();
             Application.Run(new MainFrm());
         }
     }
