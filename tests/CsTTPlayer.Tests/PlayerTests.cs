@@ -209,6 +209,23 @@ public class PlayerTests
     }
 
     [Fact]
+    public void SavedListsLoadInNumberOrderAndWithNoneTheListStartsEmpty()
+    {
+        Utils.DeleteAllFile(Utils.GetPlayListPath, ".slst");
+        UcPlayList playList = new UcPlayList();
+        playList.LoadPlayList(Utils.loadPlayList());
+        Assert.Empty(Assert.Single(playList.GetPlayListinfo()).SongList);
+
+        for (int i = 0; i <= 10; i++)
+        {
+            PlayListInfo list = new PlayListInfo();
+            list.Name = "list " + i;
+            Utils.SavePlayList(i + ".slst", list);
+        }
+        Assert.Equal(Enumerable.Range(0, 11).Select(i => "list " + i), Utils.loadPlayList().Select(l => l.Name));
+    }
+
+    [Fact]
     public void ClosingSavesTheListsAndTheNextStartShowsThem()
     {
         Open(Ui.MakeSong(dir, "Kept", "S", 30));
