@@ -531,13 +531,14 @@ namespace CsTTPlayer
                     {
                         #region 初始化启动界面
 
+                        // Shown before the drawing thread starts, so that the window is made on
+                        // this thread and not by that thread's CreateGraphics.
+                        this.Invoke(new StartShowSreenLrc(MethodShowSreenLrc));
 
                         lrcSreenFrm.LoadLrc(_lrcFile);
                         lrcSreenFrm.StartShowLrc();
 
                         firstShowSreenLrc = false;
-
-                        this.Invoke(new StartShowSreenLrc(MethodShowSreenLrc));
 
                         #endregion
 

@@ -26,6 +26,7 @@ namespace CsTTPlayer.lrcScreen
         {
             InitializeComponent();
             lrcMoveWin.ScreenWindow = this;
+            lrcMoveWin.StartPosition = FormStartPosition.Manual;
         }
 
         protected override void Dispose(bool disposing)
@@ -347,11 +348,12 @@ namespace CsTTPlayer.lrcScreen
         /// </summary>
         public void StopShowSreenLrc()
         {
-            // t is left set here, so a later StartShowLrc call starts no new thread.
+            // t is cleared here, so the next StartShowLrc call starts a new thread.
             curTime = endTime;
             if (t != null)
             {
                 t.Abort();
+                t = null;
             }
             
         }
@@ -374,7 +376,8 @@ namespace CsTTPlayer.lrcScreen
             Rectangle rect = new Rectangle(loc0.X, loc0.Y, this.Width, this.Height);
             if (lrcMoveWin != null && !lrcMoveWin.IsDisposed)
             {
-                if (rect.Contains(loc))      //如果鼠标移到桌面歌词区域
+                // font is set by the drawing thread's first pass, which may come after a tick.
+                if (rect.Contains(loc) && font != null)      //如果鼠标移到桌面歌词区域
                 {
                     lrcMoveWin.ShowBorder = false;
                     lrcMoveWin.Left = this.Left;

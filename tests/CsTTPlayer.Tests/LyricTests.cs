@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -157,12 +158,19 @@ public class LyricTests : IDisposable
         Assert.True(strip.Visible);
         Assert.True(strip.GetThread.IsAlive);
 
+        // PointToScreen asks the X server where the window stands, not Form.Location.
         LrcScreenToolWindow overlay = Ui.Field<LrcScreenToolWindow>(strip, "lrcMoveWin");
-        Cursor.Position = strip.PointToScreen(new Point(20, 20));
-        Ui.Until(() => overlay.Visible && overlay.Location == strip.Location);
-        Point from = strip.Location;
-        Ui.Drag(overlay, new Point(20, 20), 30, -40);
-        Assert.Equal(new Point(from.X + 30, from.Y - 40), strip.Location);
+        Point from = strip.PointToScreen(Point.Empty);
+        Cursor.Position = new Point(from.X + 20, from.Y + 20);
+        Ui.Until(() => overlay.Visible);
+        Assert.Equal(from, overlay.PointToScreen(Point.Empty));
+        Ui.Drag(overlay, new Point(20, 20), 30, 40);
+        Ui.Until(() => strip.PointToScreen(Point.Empty) == new Point(from.X + 30, from.Y + 40));
+
+        WriteLrc(SysSetting.GetLrcPath(), "Singer - Sun.lrc", "[00:00.10]sun");
+        frm.StartPlay(Ui.MakeSong(Ui.NewFolder(), "Sun", "Singer", 30));   // as a double-click does
+        Ui.Until(() => strip.GetThread != null && strip.GetThread.IsAlive);
+        Assert.Equal("sun", Ui.Field<List<LineInfo>>(strip, "list")[0].Text);
         strip.Close();
     }
 
