@@ -10,6 +10,7 @@ using CsTTPlayer.lrc;
 using CsTTPlayer.Properties;
 using CsTTPlayer.lrcScreen;
 using CsTTPlayer.framework;
+using CsTTPlayer.songSearch;
 using System.Threading;
 using System.Drawing;
 
@@ -158,6 +159,7 @@ namespace CsTTPlayer
 
         public void ShowLrcWindow()
         {
+            hasShowLrc = true;
             InitLrcFrm();
             InitLrcShow();
         }
@@ -387,8 +389,12 @@ namespace CsTTPlayer
         {
             if (lrcFrm != null)
             {
-                lrcFrm.Show();
-                lrcFrm.Select();
+                // A window the user has hidden stays hidden; its lyrics still follow the song.
+                if (hasShowLrc)
+                {
+                    lrcFrm.Show();
+                    lrcFrm.Select();
+                }
 
                 if (m_pAudioplay.playState == WMPPlayState.wmppsPlaying)
                 {
@@ -402,10 +408,11 @@ namespace CsTTPlayer
                         title = "";
 
                     // Lyric file name is "author - title.lrc" under the startup lrc folder, e.g.
-                    // "A" and "B" give …/lrc/A - B.lrc. Missing tags become empty strings, not
-                    // null.
+                    // "A" and "B" give …/lrc/A - B.lrc, with the characters a file name can't hold
+                    // replaced as the lyric search saves them. Missing tags become empty strings,
+                    // not null.
                     string key = author.Trim() + " - " + title.Trim();
-                    _lrcFile = SysSetting.GetLrcPath() + key + ".lrc";
+                    _lrcFile = SysSetting.GetLrcPath() + LrcSearchFrm.ToLrcFileName(key + ".lrc");
 
                     lrcFrm.GetLrcWindow.Player = m_pAudioplay;
 
@@ -547,8 +554,10 @@ namespace CsTTPlayer
                 }
                 #endregion
 
-                // Elapsed time as a percentage of the total, e.g. 01:30 of 03:00 gives 50.
-                this.songSlider.TrakValue = (int)(100 * Utils.ToDateTimeLong(curTime) / Utils.ToDateTimeLong(endTime));
+                // Elapsed time as a percentage of the total, e.g. 01:30 of 03:00 gives 50. A
+                // length that reads 00:00 leaves the slider as it is.
+                if (Utils.ToDateTimeLong(endTime) > 0)
+                    this.songSlider.TrakValue = (int)(100 * Utils.ToDateTimeLong(curTime) / Utils.ToDateTimeLong(endTime));
                 this.ucTime.TotalTime = endTime;
                 this.ucTime.CurTime = curTime;
                 string title = m_pAudioplay.currentMedia.getItemInfo("Title");
@@ -564,7 +573,8 @@ namespace CsTTPlayer
                 firstShowSreenLrc = true;
             }
 
-            // Runs on every tick; it only acts within 2 seconds of the end.
+            // Runs on every tick; it only acts within 2 seconds of the end of a media whose
+            // length is known.
             PlayNextSong();
            
         }
@@ -609,8 +619,9 @@ namespace CsTTPlayer
         private void PlayNextSong()
         {
             // Two seconds before the end counts as finished, so the next song starts without
-            // waiting for the stop event.
-            if (this.m_pAudioplay.Ctlcontrols.currentPosition >= this.m_pAudioplay.currentMedia.duration - 2)
+            // waiting for the stop event. A length of 0, as while the next song still loads, is
+            // no end.
+            if (this.m_pAudioplay.currentMedia.duration > 0 && this.m_pAudioplay.Ctlcontrols.currentPosition >= this.m_pAudioplay.currentMedia.duration - 2)
             {
                 playIndex = playList1.CurPlayIndex;
                 playSongList = playList1.GetPlaySongList;

@@ -138,11 +138,10 @@ namespace CsBrower
             processBar.Visible = true;
             if (e.CurrentProgress > 0 && e.MaximumProgress > 0)
             {
-                // PerformStep adds Step to Value, clamped at Maximum. Example: Maximum 100 with
-                // progress 30 then 60 gives Value 30, then 90.
+                // The progress reported is the total so far, clamped at Maximum. Example: Maximum
+                // 100 with progress 30 then 60 gives Value 30, then 60.
                 processBar.Maximum = Convert.ToInt32(e.MaximumProgress);
-                processBar.Step = Convert.ToInt32(e.CurrentProgress);
-                processBar.PerformStep();
+                processBar.Value = Math.Min(processBar.Maximum, Convert.ToInt32(e.CurrentProgress));
             }
             else
             {

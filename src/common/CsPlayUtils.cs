@@ -27,7 +27,7 @@ namespace CsTTPlayer.common
             /// <summary>
             /// 停止
             /// </summary>
-            Stop = 1012,
+            Stop = 1013,
             /// <summary>
             /// 上一曲
             /// </summary>

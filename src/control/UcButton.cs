@@ -208,15 +208,15 @@ namespace CsTTPlayer.control
         /// <returns></returns>
         private Bitmap GetImage(string ico)
         {
-            // The bitmap is created before the file check, so a missing image still allocates one
-            // before null is returned.
+            // A missing image gives null before anything is allocated.
+            if (!File.Exists(ico)) return null;
             Bitmap orgBitmap = new Bitmap(this.Width, this.Height);
             Graphics g = Graphics.FromImage(orgBitmap);
-            if (!File.Exists(ico)) return null;
             // Copies a button-sized area starting at the current x and y from the image file, so
             // one skin file can hold every button state at different offsets.
-            g.DrawImage(new Bitmap(ico), new Rectangle(0, 0, this.Width, this.Height),
-                x, y, this.Width, this.Height, GraphicsUnit.Pixel);
+            using (Bitmap image = new Bitmap(ico))
+                g.DrawImage(image, new Rectangle(0, 0, this.Width, this.Height),
+                    x, y, this.Width, this.Height, GraphicsUnit.Pixel);
             g.Dispose();
             return orgBitmap;
 
@@ -229,8 +229,7 @@ namespace CsTTPlayer.control
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            // A missing image makes GetImage return null and DrawImage throw; the empty catch then
-            // skips the rest of the paint, including the text.
+            // A missing image makes GetImage return null; that state is not drawn, the text still is.
             try
             {
                 Graphics g = e.Graphics;
@@ -238,15 +237,18 @@ namespace CsTTPlayer.control
                 // down image covers the normal one.
                 if (mouseNormal)
                 {
-                    g.DrawImage(GetImage(normalIco), 0, 0);
+                    using (Bitmap image = GetImage(normalIco))
+                        if (image != null) g.DrawImage(image, 0, 0);
                 }
                 if (mouseDown)
                 {
-                    g.DrawImage(GetImage(downIco), 0, 0);
+                    using (Bitmap image = GetImage(downIco))
+                        if (image != null) g.DrawImage(image, 0, 0);
                 }
                 if (mouseover)
                 {
-                    g.DrawImage(GetImage(overIco), 0, 0);
+                    using (Bitmap image = GetImage(overIco))
+                        if (image != null) g.DrawImage(image, 0, 0);
                 }
 
                 //绘制文字信息
@@ -285,11 +287,12 @@ namespace CsTTPlayer.control
         /// <param name="e"></param>
         protected override void OnMouseLeave(EventArgs e)
         {
-            // Leaving clears neither the hover nor the down flag, so their images are still drawn
-            // on top of the normal one afterwards.
+            // Leaving clears the hover and down flags, so only the normal image is drawn.
             x = normalX;
             y = normalY;
             mouseNormal = true;
+            mouseover = false;
+            mouseDown = false;
             this.Invalidate(false);
             base.OnMouseLeave(e);
         }
@@ -300,13 +303,28 @@ namespace CsTTPlayer.control
         /// <param name="mevent"></param>
         protected override void OnMouseDown(MouseEventArgs mevent)
         {
-            // The down image is read from its own offsets; no handler here clears mouseDown again.
+            // The down image is read from its own offsets; releasing the button clears mouseDown.
             x = downX;
             y = downY;
             mouseDown = true;
             mouseNormal = false;
             this.Invalidate(false);
             base.OnMouseDown(mevent);
+        }
+
+        /// <summary>
+        /// 当鼠标松开按钮时重绘按钮
+        /// </summary>
+        /// <param name="mevent"></param>
+        protected override void OnMouseUp(MouseEventArgs mevent)
+        {
+            // Back to the hover image while the pointer is still over the button, else to normal.
+            x = mouseover ? overX : normalX;
+            y = mouseover ? overY : normalY;
+            mouseDown = false;
+            mouseNormal = !mouseover;
+            this.Invalidate(false);
+            base.OnMouseUp(mevent);
         }
     }
 }

@@ -39,6 +39,7 @@ namespace CsTTPlayer.control
         /// </summary>
         public UcSliderBar()
         {
+            InitializeComponent();
             this.Cursor = System.Windows.Forms.Cursors.Hand;
         }
 
@@ -49,6 +50,7 @@ namespace CsTTPlayer.control
         /// <param name="h"></param>
         public UcSliderBar(int w, int h)
         {
+            InitializeComponent();
             this.Cursor = System.Windows.Forms.Cursors.Hand;
             this.Width = w;
             this.Height = h;
@@ -76,7 +78,8 @@ namespace CsTTPlayer.control
             }
             get
             {
-                return barValue;
+                // barValue holds the tick's pixels; the value is read back as a percentage.
+                return Convert.ToInt32(barValue * 100 / (this.Width - tickHeight - 2 + 0.1));
             }
         }
 
@@ -247,18 +250,18 @@ namespace CsTTPlayer.control
         protected override void OnMouseClick(MouseEventArgs e)
         {
             tracing = false;
-            // barValue holds pixels here but is turned into a percentage by SetTipInfo, so the
-            // ValueChange argument is the percentage.
+            // barValue holds pixels; the ValueChange argument is the percentage from SetTipInfo.
             barValue = e.X;
             if (e.X >= this.Width - tickHeight - 2) barValue = this.Width - tickHeight - 2;
             int value = SetTipInfo();
 
             if (ValueChange != null)
             {
-                UcSliderBar.ValueChangeArgs args = new ValueChangeArgs(barValue);
+                UcSliderBar.ValueChangeArgs args = new ValueChangeArgs(value);
                 ValueChange(this, args);
             }
             this.Invalidate();
+            base.OnMouseClick(e);
         }
         /// <summary>
         /// 当鼠标移动时执行
@@ -275,7 +278,7 @@ namespace CsTTPlayer.control
                 if (barValue < 0) barValue = 0;
                 // Keeps the tick inside the control; the right limit matches the width used in
                 // TrakValue.
-                if (barValue >= this.Width - tickHeight) barValue = this.Width - tickHeight - 2;
+                if (barValue >= this.Width - tickHeight - 2) barValue = this.Width - tickHeight - 2;
                 this.Invalidate();
                 if (toolTip1 == null)
                     toolTip1 = new ToolTip();
@@ -289,12 +292,17 @@ namespace CsTTPlayer.control
                 }
             }
 
-            // Hovering over the tick switches it to the highlight colour; nothing switches it back
-            // except a drag.
+            // Hovering over the tick switches it to the highlight colour; moving off it or a drag
+            // switches it back.
             if (tickPointRectangle.Contains(p))
             {
                 skipedColor = Color.FromArgb(0xc1, 0xe0, 0xea);
                 showHoverTick = true;
+                this.Invalidate(tickPointRectangle);
+            }
+            else if (showHoverTick)
+            {
+                showHoverTick = false;
                 this.Invalidate(tickPointRectangle);
             }
 
@@ -317,15 +325,13 @@ namespace CsTTPlayer.control
         /// <returns></returns>
         private int SetTipInfo()
         {
-            // Converts the pixel position back to 0 to 100 with the same divisor as TrakValue and
-            // stores the percentage in barValue.
+            // Converts the pixel position back to 0 to 100 with the same divisor as TrakValue.
             int value = Convert.ToInt32((barValue) * 100 / (this.Width - tickHeight - 2 + 0.1));
             if (toolTip1 == null)
                 toolTip1 = new ToolTip();
 
             toolTip1.SetToolTip(this, value.ToString());
 
-            barValue = value;
             return value;
         }
         #endregion

@@ -89,13 +89,14 @@ namespace CsTTPlayer.control
                         }
                         break;
                     case ChatTypes.lineType:
-                        // Stops one short of the end because the next value is read as y2.
+                        // One value per pixel column, joined to the next one, so the loop stops one
+                        // short of the end because the next value is read as y2.
                         for (int i = 0; i < rndBar.Length - 1; i++)
                         {
-                            int x = w * i;
+                            int x = i;
                             int y1 = rndBar[i];
                             int y2 = rndBar[i + 1];
-                            g.DrawLine(new Pen(Color.FromArgb(Utils.GenRandom(0,255),Utils.GenRandom(0,255),Utils.GenRandom(0,255))), x, y1 + 5, x + 1, y1+5);
+                            g.DrawLine(new Pen(Color.FromArgb(Utils.GenRandom(0,255),Utils.GenRandom(0,255),Utils.GenRandom(0,255))), x, y1 + 5, x + 1, y2+5);
                         }
 
                         break;

@@ -55,14 +55,14 @@ namespace CsTTPlayer.lrc
 
 
         /// <summary>
-        /// Starts with an empty LineInfo list so lines can be added at once.
+        /// Both constructors start with an empty LineInfo list so lines can be added at once.
         /// </summary>
         public LrcInfo()
         {
             lineInfo = new List<CsTTPlayer.lrc.LineInfo>();
         }
 
-        public LrcInfo(string title, string author, string time)
+        public LrcInfo(string title, string author, string time) : this()
         {
             this.title = title;
             this.author = author;

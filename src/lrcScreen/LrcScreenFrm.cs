@@ -239,7 +239,8 @@ namespace CsTTPlayer.lrcScreen
                     temp.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
                     temp.SmoothingMode = SmoothingMode.AntiAlias;
                     // Needs font/font.gif under the startup folder. If it is missing, FromFile
-                    // throws, the catch below drops this pass, and the outer loop tries again.
+                    // throws, the catch below drops this pass, and the outer loop tries again
+                    // after a pause.
                     TextureBrush textur = new TextureBrush(Image.FromFile(Application.StartupPath + "/font/font.gif"));//加载皮肤
                     temp.DrawString(text, font, textur, new RectangleF(0, 0, sf.Width, sf.Height));
                     // The second copy is drawn one pixel up and to the left to thicken the glyphs.
@@ -259,8 +260,11 @@ namespace CsTTPlayer.lrcScreen
                         maxg.Clear(this.TransparencyKey);//将画布上的图片清空
 
                         //载入原文-每次加载时间延长两行的文字
-                        rG.DrawString(text, font, new SolidBrush(this.lrcColor), new RectangleF(0, 0, sf.Width, sf.Height));
-                        rG.DrawString(text, font, new SolidBrush(this.lrcColor), new RectangleF(-1, -1, sf.Width, sf.Height));
+                        using (SolidBrush brush = new SolidBrush(this.lrcColor))
+                        {
+                            rG.DrawString(text, font, brush, new RectangleF(0, 0, sf.Width, sf.Height));
+                            rG.DrawString(text, font, brush, new RectangleF(-1, -1, sf.Width, sf.Height));
+                        }
                         // The full textured line goes down first, and the coloured part is laid
                         // over it below.
                         maxg.DrawImage(b_text, x, font.Height / 2, sf.Width, sf.Height);//将原文件放到画板上面
@@ -291,6 +295,7 @@ namespace CsTTPlayer.lrcScreen
                         Application.DoEvents();
                     }
                     rG.Dispose();
+                    maxg.Dispose();
                     render.Dispose();
                     image.Dispose();
                     b_text.Dispose();
@@ -298,8 +303,10 @@ namespace CsTTPlayer.lrcScreen
                 }
                 catch (Exception)
                 {
+                    // A pass that fails (no lines, a blank line, no skin) waits before the next.
+                    Thread.Sleep(100);
                 }
-
+                totalSeconds = Utils.ToDateTimeLong(curTime);
             }
             if (t != null)
             {

@@ -145,18 +145,18 @@ namespace CsTTPlayer.songSearch
             }
             // FileMode.Create truncates an existing file, which is why overwriting is confirmed
             // first.
-            FileStream fs = new FileStream(lrcfile, FileMode.Create);
-            // Lyrics are written as GB2312 bytes, so characters outside that code page cannot be
-            // kept as they are.
-            byte[] data = Encoding.GetEncoding("gb2312").GetBytes(content);
-            fs.Write(data, 0, data.Length);
-            fs.Close();
-            fs.Dispose();
+            using (FileStream fs = new FileStream(lrcfile, FileMode.Create))
+            {
+                // Lyrics are written as GB2312 bytes, so characters outside that code page cannot
+                // be kept as they are.
+                byte[] data = Encoding.GetEncoding("gb2312").GetBytes(content);
+                fs.Write(data, 0, data.Length);
+            }
             lbInfo.Invoke(new UpdateSearch(SetSearchStatus), "下载歌词成功！");
             btDownLoad.Enabled = true;
         }
 
-        private static string ToLrcFileName(string name)
+        internal static string ToLrcFileName(string name)
         {
             // Each forbidden character becomes an underscore, so a name like "a/b" is saved as
             // "a_b".
@@ -192,7 +192,9 @@ namespace CsTTPlayer.songSearch
 
             ListView.SelectedListViewItemCollection c = songListView.SelectedItems;
 
-            // Assumes a row is selected; a click that leaves nothing selected makes c[0] throw.
+            // A click that leaves nothing selected, such as a Ctrl-click on the selected row,
+            // keeps the row chosen before.
+            if (c.Count == 0) return;
             SongInfo song = (SongInfo)c[0].Tag;
             downFileInfo = song;
             texSaveFile.Text = song.Author + " - " + song.Name + ".lrc";

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -105,6 +106,12 @@ public class LyricTests : IDisposable
         string saved = SysSetting.GetLrcPath() + "Singer - Moon.lrc";
         Assert.Equal(Moon.Trim(), File.ReadAllText(saved, gb2312));
         Assert.Equal("Moon", Ui.Field<Lrc>(lrcWindow, "lrc").GetLrcInformation.Title);
+
+        // A name that a file can't hold is saved as the lyric search saves it.
+        frm.Close();
+        WriteLrc(served, "rock.lrc", "[ti:Rock]\r\n[ar:AC/DC]\r\n[00:01.00]rock");
+        Play("Rock", "AC/DC");
+        Assert.True(File.Exists(SysSetting.GetLrcPath() + "AC_DC - Rock.lrc"));
     }
 
     [Fact]
@@ -115,6 +122,14 @@ public class LyricTests : IDisposable
         Assert.Null(Ui.Field<Lrc>(lrcWindow, "lrc"));
         Assert.Equal("Nowhere", Ui.Field<string>(lrcWindow, "lrcTitle"));
         Assert.False(File.Exists(SysSetting.GetLrcPath() + "Singer - Nowhere.lrc"));
+
+        // The desktop lyrics have no line to show, and wait between their tries.
+        lrcWindow.ContextMenu.MenuItems[1].PerformClick();   // 桌面歌词
+        Ui.Until(() => Ui.Field<LrcScreenFrm>(frm, "lrcSreenFrm") != null);
+        TimeSpan cpu = Process.GetCurrentProcess().TotalProcessorTime;
+        Ui.Pump(1000);
+        Assert.InRange(Process.GetCurrentProcess().TotalProcessorTime - cpu, TimeSpan.Zero, TimeSpan.FromMilliseconds(300));
+        Ui.Field<LrcScreenFrm>(frm, "lrcSreenFrm").Close();
     }
 
     [Fact]
@@ -134,6 +149,7 @@ public class LyricTests : IDisposable
         ListView found = Ui.Field<ListView>(search, "songListView");
         Ui.Field<Button>(search, "btSearch").PerformClick();
         Ui.Until(() => found.Items.Count > 0);
+        Ui.Raise(found, "OnClick", EventArgs.Empty);   // a click that leaves no row selected
         Assert.Equal(new[] { "Moon", "Moon River" }, found.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).OrderBy(n => n));
 
         ListViewItem river = found.Items.Cast<ListViewItem>().Single(i => i.SubItems[1].Text == "Moon River");

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AxWMPLib;
 using CsTTPlayer;
@@ -151,6 +152,21 @@ public class PlayerTests
     }
 
     [Fact]
+    public void ASongUnderASecondAdvancesAndALengthNotYetReadDoesNot()
+    {
+        Open(Ui.MakeSong(dir, "Blip", "S", 0.5), Ui.MakeSong(dir, "After", "S", 30));
+        DoubleClick(0);   // its length reads 00:00
+        Ui.Until(() => playList.CurPlayIndex == 1);
+        Assert.Equal("After", Playing());
+
+        // A tick while the next song still loads, so that its length reads 0.
+        player.URL = Ui.MakeSong(dir, "Loading", "S", 0);
+        typeof(MainFrm).GetMethod("timer1_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(frm, new object[] { null, EventArgs.Empty });
+        Assert.Equal("Loading", Playing());
+        frm.Close();
+    }
+
+    [Fact]
     public void SeekAndVolumeSlidersDriveThePlayer()
     {
         Open(Ui.MakeSong(dir, "Long", "S", 200));
@@ -163,6 +179,11 @@ public class PlayerTests
 
         Ui.Click(volume, 0);
         Assert.Equal(0, player.settings.volume);
+        Ui.Click(volume, 40);
+        Ui.Pump(100);
+        Assert.Equal(50, player.settings.volume);
+        Assert.Equal(50, volume.TrakValue);
+        Assert.Equal(40, Ui.Field<Rectangle>(volume, "tickPointRectangle").X);   // the tick stands where clicked
         frm.Close();
     }
 
@@ -171,12 +192,21 @@ public class PlayerTests
     {
         Open(Ui.MakeSong(dir, "Bars", "S", 30));
         UcSpectrum spectrum = Ui.Field<UcSpectrum>(frm, "ucSpectrum");
+        Bitmap background = Draw(spectrum);
         DoubleClick(0);
         Ui.Pump(300);
         Assert.NotNull(Ui.Field<int[]>(spectrum, "rndBar"));
 
         Ui.Raise(spectrum, "OnClick", EventArgs.Empty);
         Assert.Equal(UcSpectrum.ChatTypes.lineType, spectrum.ChatType);
+        Ui.Pump(300);
+        // A point a pixel column, each joined to the next: every column but the last is drawn
+        // on, and mostly over more than a pixel.
+        Bitmap lines = Draw(spectrum);
+        int[] drawn = Enumerable.Range(0, spectrum.Width - 1).Select(x => Enumerable.Range(0, spectrum.Height)
+            .Count(y => lines.GetPixel(x, y) != background.GetPixel(x, y))).ToArray();
+        Assert.DoesNotContain(0, drawn);
+        Assert.True(drawn.Sum() > 3 * drawn.Length);
         Ui.Raise(spectrum, "OnClick", EventArgs.Empty);
         Assert.Equal(UcSpectrum.ChatTypes.barType, spectrum.ChatType);
         frm.Close();
@@ -197,10 +227,44 @@ public class PlayerTests
         frm.Close();
     }
 
+    private static Bitmap Draw(Control control)
+    {
+        Bitmap bitmap = new Bitmap(control.Width, control.Height);
+        control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+        return bitmap;
+    }
+
+    [Fact]
+    public void TheLyricButtonHidesTheLyricWindowUntilItShowsItAgain()
+    {
+        Open(Ui.MakeSong(dir, "First", "S", 30), Ui.MakeSong(dir, "Second", "S", 30));
+        LrcFrm lrcFrm = Ui.Field<LrcFrm>(frm, "lrcFrm");
+        UcButton lyrics = Button(CsPlayUtils.EventType.ShowLrc);
+        DoubleClick(0);
+
+        lyrics.PerformClick();
+        Assert.False(lrcFrm.Visible);
+        Button(CsPlayUtils.EventType.PlayNext).PerformClick();
+        Assert.False(lrcFrm.Visible);
+        lyrics.PerformClick();
+        Assert.True(lrcFrm.Visible);
+        frm.Close();
+    }
+
     [Fact]
     public void MinimiseAndCloseButtonsWork()
     {
         Open();
+        // A button looks pressed only while held, and hovered only while the pointer is on it.
+        UcButton next = Button(CsPlayUtils.EventType.PlayNext);
+        Ui.Raise(next, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        Ui.Raise(next, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        Assert.False(Ui.Field<bool>(next, "mouseDown"));
+        Ui.Raise(next, "OnMouseHover", EventArgs.Empty);
+        Ui.Raise(next, "OnMouseLeave", EventArgs.Empty);
+        Assert.False(Ui.Field<bool>(next, "mouseover"));
+        Assert.Null(Button(CsPlayUtils.EventType.Stop));   // the skin has Pause, no Stop
+
         Ui.Click(Button(CsPlayUtils.EventType.WinMin));
         Ui.Until(() => frm.WindowState == FormWindowState.Minimized);
 

@@ -82,10 +82,10 @@ static class Ui
     }
 
     /// <summary>A silent WAV of the given length, tagged with title and author.</summary>
-    public static string MakeSong(string folder, string title, string author, int seconds)
+    public static string MakeSong(string folder, string title, string author, double seconds)
     {
         string file = Path.Combine(folder, title + ".wav");
-        int size = 8000 * seconds;   // 8 kHz, 8 bit, mono
+        int size = (int)(8000 * seconds);   // 8 kHz, 8 bit, mono
         using (BinaryWriter w = new BinaryWriter(File.Create(file)))
         {
             w.Write("RIFF".ToCharArray()); w.Write(36 + size); w.Write("WAVEfmt ".ToCharArray());
