@@ -556,8 +556,9 @@ namespace CsTTPlayer
 
                 // Elapsed time as a percentage of the total, e.g. 01:30 of 03:00 gives 50. A
                 // length that reads 00:00 leaves the slider as it is.
-                if (Utils.ToDateTimeLong(endTime) > 0)
-                    this.songSlider.TrakValue = (int)(100 * Utils.ToDateTimeLong(curTime) / Utils.ToDateTimeLong(endTime));
+                long total = Utils.ToDateTimeLong(endTime);
+                if (total > 0)
+                    this.songSlider.TrakValue = (int)(100 * Utils.ToDateTimeLong(curTime) / total);
                 this.ucTime.TotalTime = endTime;
                 this.ucTime.CurTime = curTime;
                 string title = m_pAudioplay.currentMedia.getItemInfo("Title");

@@ -325,8 +325,8 @@ namespace CsTTPlayer.control
         /// <returns></returns>
         private int SetTipInfo()
         {
-            // Converts the pixel position back to 0 to 100 with the same divisor as TrakValue.
-            int value = Convert.ToInt32((barValue) * 100 / (this.Width - tickHeight - 2 + 0.1));
+            // The pixel position back as 0 to 100, as TrakValue reads it.
+            int value = TrakValue;
             if (toolTip1 == null)
                 toolTip1 = new ToolTip();
 
