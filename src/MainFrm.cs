@@ -80,7 +80,7 @@ namespace CsTTPlayer
             // 
             // playList1
             // 
-            this.playList1.GetFatherPalyer = null;
+            this.playList1.GetFatherPlayer = null;
             this.playList1.Location = new System.Drawing.Point(5, 161);
             this.playList1.Name = "playList1";
             this.playList1.Size = new System.Drawing.Size(285, 222);
@@ -137,7 +137,7 @@ namespace CsTTPlayer
             InitLrcFrm();
             playList1.LoadPlayList(Utils.loadPlayList());
             this.playList1.Player = this.m_pAudioplay;
-            playList1.GetFatherPalyer = this;
+            playList1.GetFatherPlayer = this;
             RegisterDrag(this);
         }
 

@@ -53,7 +53,7 @@ namespace CsTTPlayer.lrc
         }
 
         #region 属性
-        public MainFrm GetFatherPalyer
+        public MainFrm GetFatherPlayer
         {
             get { return fatherPlayer; }
             set { fatherPlayer = value; }
