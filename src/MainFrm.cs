@@ -44,9 +44,9 @@ namespace CsTTPlayer
 
         private bool firstShowLrc = false; //是否第一次调入歌词面板
 
-        private bool firstShowSreenLrc = true;
+        private bool firstShowScreenLrc = true;
 
-        protected LrcScreenFrm lrcSreenFrm;
+        protected LrcScreenFrm lrcScreenFrm;
 
         protected bool showScreenLrc = false; //桌面歌词
 
@@ -472,23 +472,23 @@ namespace CsTTPlayer
                 ucSpectrum.StopShowChat();
                 volSlider.Enabled = false;
                 songSlider.Enabled =false ;
-                if (lrcSreenFrm != null)
-                    lrcSreenFrm.StopShowSreenLrc();
+                if (lrcScreenFrm != null)
+                    lrcScreenFrm.StopShowScreenLrc();
                 // Resetting both flags makes the next play start the lyric and desktop lyric
                 // displays again.
                 firstShowLrc = true;
-                firstShowSreenLrc = true;
+                firstShowScreenLrc = true;
                 btPlay.Visible = true;
                 btPause.Visible = false;
             }
         }
         #endregion
 
-        private delegate void StartShowSreenLrc();
+        private delegate void StartShowScreenLrc();
 
-        private void MethodShowSreenLrc()
+        private void MethodShowScreenLrc()
         {
-            this.lrcSreenFrm.Show();
+            this.lrcScreenFrm.Show();
         }
 
         /// <summary>
@@ -524,28 +524,28 @@ namespace CsTTPlayer
                 if (this.showScreenLrc == true)
                 {
                     // The desktop lyric window is created on first use and then kept.
-                    if (lrcSreenFrm == null)
+                    if (lrcScreenFrm == null)
                     {
-                        lrcSreenFrm = new LrcScreenFrm();
+                        lrcScreenFrm = new LrcScreenFrm();
                     }
 
-                    lrcSreenFrm.CurTime = curTime;
-                    lrcSreenFrm.EndTime = endTime;
+                    lrcScreenFrm.CurTime = curTime;
+                    lrcScreenFrm.EndTime = endTime;
 
                     // Lyrics are loaded into the desktop window once per song, from the same file
                     // as the side window.
-                    if (firstShowSreenLrc == true)
+                    if (firstShowScreenLrc == true)
                     {
                         #region 初始化启动界面
 
                         // Shown before the drawing thread starts, so that the window is made on
                         // this thread and not by that thread's CreateGraphics.
-                        this.Invoke(new StartShowSreenLrc(MethodShowSreenLrc));
+                        this.Invoke(new StartShowScreenLrc(MethodShowScreenLrc));
 
-                        lrcSreenFrm.LoadLrc(_lrcFile);
-                        lrcSreenFrm.StartShowLrc();
+                        lrcScreenFrm.LoadLrc(_lrcFile);
+                        lrcScreenFrm.StartShowLrc();
 
-                        firstShowSreenLrc = false;
+                        firstShowScreenLrc = false;
 
                         #endregion
 
@@ -568,10 +568,10 @@ namespace CsTTPlayer
             else
             {
                 ucSpectrum.StopShowChat();
-                if (lrcSreenFrm != null)
-                    lrcSreenFrm.StopShowSreenLrc();
+                if (lrcScreenFrm != null)
+                    lrcScreenFrm.StopShowScreenLrc();
                 firstShowLrc = true;
-                firstShowSreenLrc = true;
+                firstShowScreenLrc = true;
             }
 
             // Runs on every tick; it only acts within 2 seconds of the end of a media whose

@@ -353,7 +353,7 @@ namespace CsTTPlayer.lrcScreen
         /// <summary>
         /// 停止显示桌面歌词
         /// </summary>
-        public void StopShowSreenLrc()
+        public void StopShowScreenLrc()
         {
             // t is cleared here, so the next StartShowLrc call starts a new thread.
             curTime = endTime;

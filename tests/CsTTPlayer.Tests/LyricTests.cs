@@ -125,11 +125,11 @@ public class LyricTests : IDisposable
 
         // The desktop lyrics have no line to show, and wait between their tries.
         lrcWindow.ContextMenu.MenuItems[1].PerformClick();   // 桌面歌词
-        Ui.Until(() => Ui.Field<LrcScreenFrm>(frm, "lrcSreenFrm") != null);
+        Ui.Until(() => Ui.Field<LrcScreenFrm>(frm, "lrcScreenFrm") != null);
         TimeSpan cpu = Process.GetCurrentProcess().TotalProcessorTime;
         Ui.Pump(1000);
         Assert.InRange(Process.GetCurrentProcess().TotalProcessorTime - cpu, TimeSpan.Zero, TimeSpan.FromMilliseconds(300));
-        Ui.Field<LrcScreenFrm>(frm, "lrcSreenFrm").Close();
+        Ui.Field<LrcScreenFrm>(frm, "lrcScreenFrm").Close();
     }
 
     [Fact]
@@ -168,8 +168,8 @@ public class LyricTests : IDisposable
         LrcWindow lrcWindow = Play("Moon", "Singer");
 
         lrcWindow.ContextMenu.MenuItems[1].PerformClick();   // 桌面歌词
-        Ui.Until(() => Ui.Field<LrcScreenFrm>(frm, "lrcSreenFrm") != null);
-        LrcScreenFrm strip = Ui.Field<LrcScreenFrm>(frm, "lrcSreenFrm");
+        Ui.Until(() => Ui.Field<LrcScreenFrm>(frm, "lrcScreenFrm") != null);
+        LrcScreenFrm strip = Ui.Field<LrcScreenFrm>(frm, "lrcScreenFrm");
         Ui.Pump(300);
         Assert.True(strip.Visible);
         Assert.True(strip.GetThread.IsAlive);
