@@ -316,7 +316,7 @@ namespace CsTTPlayer
                     // Maps the 0–100 slider to a position in seconds, e.g. slider 50 on a 200 s
                     // song gives 50.1 / 100 × 200 = 100.2 s. Seeking happens only while playing,
                     // and any error from the player is ignored.
-                    this.m_pAudioplay.Ctlcontrols.currentPosition = (songSlider.TrakValue + 0.1) / 100 * time;
+                    this.m_pAudioplay.Ctlcontrols.currentPosition = (songSlider.TrackValue + 0.1) / 100 * time;
                 }
                 catch (Exception)
                 {
@@ -327,7 +327,7 @@ namespace CsTTPlayer
         private void volSlider_ValueChange(object sender, EventArgs e)
         {
             // Slider value is cast to the player's integer volume.
-            m_pAudioplay.settings.volume = (int)volSlider.TrakValue;
+            m_pAudioplay.settings.volume = (int)volSlider.TrackValue;
         }
 
 
@@ -452,7 +452,7 @@ namespace CsTTPlayer
                 // On play, the sliders turn on and the volume slider takes the player's current
                 // volume. Then the lyrics are reloaded for the new song.
                 volSlider.Enabled = true;
-                volSlider.TrakValue = (int)m_pAudioplay.settings.volume;
+                volSlider.TrackValue = (int)m_pAudioplay.settings.volume;
                 ucSpectrum.StartShowChat();
                 btPlay.Visible = false;
                 btPause.Visible = true;
@@ -558,7 +558,7 @@ namespace CsTTPlayer
                 // length that reads 00:00 leaves the slider as it is.
                 long total = Utils.ToDateTimeLong(endTime);
                 if (total > 0)
-                    this.songSlider.TrakValue = (int)(100 * Utils.ToDateTimeLong(curTime) / total);
+                    this.songSlider.TrackValue = (int)(100 * Utils.ToDateTimeLong(curTime) / total);
                 this.ucTime.TotalTime = endTime;
                 this.ucTime.CurTime = curTime;
                 string title = m_pAudioplay.currentMedia.getItemInfo("Title");

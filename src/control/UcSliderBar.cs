@@ -28,8 +28,8 @@ namespace CsTTPlayer.control
         int tickHeight = 10;//进度条标尺高度
         int barValue;//进度条值
         Color borderColor;//外边框
-        Color innnerColor;//进度条颜色
-        Color skipedColor;//已进度条值颜色
+        Color innerColor;//进度条颜色
+        Color skippedColor;//已进度条值颜色
         bool showHoverTick = false;//指针是否在标尺上
         ToolTip toolTip1;
         Rectangle tickPointRectangle = new Rectangle(0, 0, 5, 5);
@@ -59,7 +59,7 @@ namespace CsTTPlayer.control
         /// <summary>
         /// 获取值，设置值
         /// </summary>
-        public int TrakValue
+        public int TrackValue
         {
             set
             {
@@ -101,27 +101,27 @@ namespace CsTTPlayer.control
         /// <summary>
         /// 设置内框颜色
         /// </summary>
-        public Color InnnerColor
+        public Color InnerColor
         {
             set
             {
-                innnerColor = value;
+                innerColor = value;
             }
             get
             {
-                return innnerColor;
+                return innerColor;
             }
         }
 
-        public Color SkipedColor
+        public Color SkippedColor
         {
             set
             {
-                skipedColor = value;
+                skippedColor = value;
             }
             get
             {
-                return skipedColor;
+                return skippedColor;
             }
         }
 
@@ -200,7 +200,7 @@ namespace CsTTPlayer.control
 
             if (showHoverTick)
             {
-                g.FillPie(new SolidBrush(skipedColor),
+                g.FillPie(new SolidBrush(skippedColor),
                          new Rectangle(nValue, barY, tickHeight, tickHeight), 0, 360);
             }
             else
@@ -277,7 +277,7 @@ namespace CsTTPlayer.control
                 barValue = e.X;
                 if (barValue < 0) barValue = 0;
                 // Keeps the tick inside the control; the right limit matches the width used in
-                // TrakValue.
+                // TrackValue.
                 if (barValue >= this.Width - tickHeight - 2) barValue = this.Width - tickHeight - 2;
                 this.Invalidate();
                 if (toolTip1 == null)
@@ -296,7 +296,7 @@ namespace CsTTPlayer.control
             // switches it back.
             if (tickPointRectangle.Contains(p))
             {
-                skipedColor = Color.FromArgb(0xc1, 0xe0, 0xea);
+                skippedColor = Color.FromArgb(0xc1, 0xe0, 0xea);
                 showHoverTick = true;
                 this.Invalidate(tickPointRectangle);
             }
@@ -325,8 +325,8 @@ namespace CsTTPlayer.control
         /// <returns></returns>
         private int SetTipInfo()
         {
-            // The pixel position back as 0 to 100, as TrakValue reads it.
-            int value = TrakValue;
+            // The pixel position back as 0 to 100, as TrackValue reads it.
+            int value = TrackValue;
             if (toolTip1 == null)
                 toolTip1 = new ToolTip();
 

@@ -182,7 +182,7 @@ public class PlayerTests
         Ui.Click(volume, 40);
         Ui.Pump(100);
         Assert.Equal(50, player.settings.volume);
-        Assert.Equal(50, volume.TrakValue);
+        Assert.Equal(50, volume.TrackValue);
         Assert.Equal(40, Ui.Field<Rectangle>(volume, "tickPointRectangle").X);   // the tick stands where clicked
         frm.Close();
     }
