@@ -453,7 +453,7 @@ namespace CsTTPlayer
                 // volume. Then the lyrics are reloaded for the new song.
                 volSlider.Enabled = true;
                 volSlider.TrackValue = (int)m_pAudioplay.settings.volume;
-                ucSpectrum.StartShowChat();
+                ucSpectrum.StartShowChart();
                 btPlay.Visible = false;
                 btPause.Visible = true;
                 if (!songSlider.Enabled)
@@ -469,7 +469,7 @@ namespace CsTTPlayer
             if (e.newState == (int)WMPLib.WMPPlayState.wmppsStopped)
             {
                 timer1.Stop();
-                ucSpectrum.StopShowChat();
+                ucSpectrum.StopShowChart();
                 volSlider.Enabled = false;
                 songSlider.Enabled =false ;
                 if (lrcScreenFrm != null)
@@ -567,7 +567,7 @@ namespace CsTTPlayer
             }
             else
             {
-                ucSpectrum.StopShowChat();
+                ucSpectrum.StopShowChart();
                 if (lrcScreenFrm != null)
                     lrcScreenFrm.StopShowScreenLrc();
                 firstShowLrc = true;

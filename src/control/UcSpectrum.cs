@@ -16,20 +16,20 @@ namespace CsTTPlayer.control
         private int barNum =24;
         private Timer t1;
         private int [] rndBar;
-        private ChatTypes chatType = ChatTypes.barType;
+        private ChartTypes chartType = ChartTypes.barType;
         private Bitmap backImage;  //背景图片
         
-        public enum ChatTypes
+        public enum ChartTypes
         {
             barType = 1,
 
             lineType = 2
         }
 
-        public ChatTypes ChatType
+        public ChartTypes ChartType
         {
-            get { return chatType; }
-            set { chatType = value; }
+            get { return chartType; }
+            set { chartType = value; }
         }
 
         private void InitializeComponent()
@@ -68,10 +68,10 @@ namespace CsTTPlayer.control
                 // on the right.
                 int w = this.ClientSize.Width / barNum; //宽度
                 int h = this.ClientSize.Height;
-                switch (chatType)
+                switch (chartType)
                 {
 
-                    case ChatTypes.barType:
+                    case ChartTypes.barType:
                         //方条类型
                         for (int i = 0; i < rndBar.Length; i++)
                         {
@@ -88,7 +88,7 @@ namespace CsTTPlayer.control
                             g.FillRectangle(new SolidBrush(Utils.ToRGB("#5197EF")), x, y, 1, h);
                         }
                         break;
-                    case ChatTypes.lineType:
+                    case ChartTypes.lineType:
                         // One value per pixel column, joined to the next one, so the loop stops one
                         // short of the end because the next value is read as y2.
                         for (int i = 0; i < rndBar.Length - 1; i++)
@@ -107,7 +107,7 @@ namespace CsTTPlayer.control
         }
         /// <summary>
         /// The timer is created with a 100 ms interval but left stopped. Animation only runs after
-        /// StartShowChat.
+        /// StartShowChart.
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
@@ -125,12 +125,12 @@ namespace CsTTPlayer.control
 
         private void t1_Tick(object sender, EventArgs e)
         {
-            switch (chatType)
+            switch (chartType)
             {
-                case ChatTypes.barType:
+                case ChartTypes.barType:
                     rndBar = GenRandom(barNum);           //指示生成对象个数
                     break;
-                case ChatTypes.lineType:
+                case ChartTypes.lineType:
                     // Line mode uses one value per pixel column.
                     rndBar = GenRandom(this.Width - 1);
                     break;
@@ -185,13 +185,13 @@ namespace CsTTPlayer.control
         /// </summary>
         protected override void OnClick(EventArgs e)
         {
-            switch (chatType)
+            switch (chartType)
             {
-                case ChatTypes.barType:
-                    chatType = ChatTypes.lineType;
+                case ChartTypes.barType:
+                    chartType = ChartTypes.lineType;
                     break;
-                case ChatTypes.lineType:
-                    chatType = ChatTypes.barType;
+                case ChartTypes.lineType:
+                    chartType = ChartTypes.barType;
                     break;
             }
             base.OnClick(e);
@@ -201,7 +201,7 @@ namespace CsTTPlayer.control
         /// <summary>
         /// 启动音乐条动画
         /// </summary>
-        public void StartShowChat()
+        public void StartShowChart()
         {
             if(t1!=null)
                 t1.Start();
@@ -210,7 +210,7 @@ namespace CsTTPlayer.control
         /// <summary>
         /// 停止音乐条动画
         /// </summary>
-        public void StopShowChat()
+        public void StopShowChart()
         {
             if(t1!=null)
                 t1.Stop();

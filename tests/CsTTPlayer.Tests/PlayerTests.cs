@@ -198,7 +198,7 @@ public class PlayerTests
         Assert.NotNull(Ui.Field<int[]>(spectrum, "rndBar"));
 
         Ui.Raise(spectrum, "OnClick", EventArgs.Empty);
-        Assert.Equal(UcSpectrum.ChatTypes.lineType, spectrum.ChatType);
+        Assert.Equal(UcSpectrum.ChartTypes.lineType, spectrum.ChartType);
         Ui.Pump(300);
         // A point a pixel column, each joined to the next: every column but the last is drawn
         // on, and mostly over more than a pixel.
@@ -208,7 +208,7 @@ public class PlayerTests
         Assert.DoesNotContain(0, drawn);
         Assert.True(drawn.Sum() > 3 * drawn.Length);
         Ui.Raise(spectrum, "OnClick", EventArgs.Empty);
-        Assert.Equal(UcSpectrum.ChatTypes.barType, spectrum.ChatType);
+        Assert.Equal(UcSpectrum.ChartTypes.barType, spectrum.ChartType);
         frm.Close();
     }
 
