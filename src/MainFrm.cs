@@ -596,7 +596,7 @@ namespace CsTTPlayer
                 lrcFrm.GetLrcWindow.LoadLrcTitle("正在搜索歌词....");
 
                 // An empty result shows the keyword as the lyric title instead of lyrics.
-                string lrcFile = Utils.GetBaidu_Lric(keyWord).Trim();
+                string lrcFile = Utils.GetBaidu_Lrc(keyWord).Trim();
                 if (String.IsNullOrEmpty(lrcFile))
                 {
                     lrcFrm.GetLrcWindow.LoadLrcTitle(keyWord);

@@ -128,7 +128,7 @@ namespace CsTTPlayer.common
         /// The lyrics the lyric service finds for the key: Author, Name and, in Url, the address of
         /// the lyric text.
         /// </summary>
-        public static List<SongInfo> GetBaidu_LricList(string key)
+        public static List<SongInfo> GetBaidu_LrcList(string key)
         {
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(Download(ConfigurationManager.AppSettings["LrcServerUrl"] + "search?key=" + Uri.EscapeDataString(key)));
@@ -164,11 +164,11 @@ namespace CsTTPlayer.common
         /// The first lyric found for the key word, "" when there is none or the service can't be
         /// reached, so that playing never fails for want of the service.
         /// </summary>
-        public static string GetBaidu_Lric(string keyWord)
+        public static string GetBaidu_Lrc(string keyWord)
         {
             try
             {
-                List<SongInfo> list = GetBaidu_LricList(keyWord);
+                List<SongInfo> list = GetBaidu_LrcList(keyWord);
                 return list.Count == 0 ? "" : GetBaidu_Lyric(list[0].Url);
             }
             catch (Exception)

@@ -61,7 +61,7 @@ namespace CsTTPlayer.songSearch
                 // Every control update from this worker goes through Invoke, because controls may
                 // only be touched on the thread that created them.
                 lbInfo.Invoke(new UpdateSearch(SetSearchStatus), "正在搜索歌词.....");
-                List<SongInfo> sList = Utils.GetBaidu_LricList(key.ToString());
+                List<SongInfo> sList = Utils.GetBaidu_LrcList(key.ToString());
                 songListView.Invoke(new UpdateListViewAction(UpdateListView), sList);
                 lbInfo.Invoke(new UpdateSearch(SetSearchStatus), "请选择你要下载的歌词");
             }

@@ -210,7 +210,7 @@ public class OfflineLyricTests
     [Fact]
     public void WithoutTheServiceNoLyricIsFound()
     {
-        Assert.Equal("", Utils.GetBaidu_Lric("Moon"));
-        Assert.Throws<System.Net.WebException>(() => Utils.GetBaidu_LricList("Moon"));
+        Assert.Equal("", Utils.GetBaidu_Lrc("Moon"));
+        Assert.Throws<System.Net.WebException>(() => Utils.GetBaidu_LrcList("Moon"));
     }
 }
