@@ -596,8 +596,8 @@ namespace CsTTPlayer
                 lrcFrm.GetLrcWindow.LoadLrcTitle("正在搜索歌词....");
 
                 // An empty result shows the keyword as the lyric title instead of lyrics.
-                string lrcFile = Utils.GetBaidu_Lrc(keyWord).Trim();
-                if (String.IsNullOrEmpty(lrcFile))
+                string content = Utils.GetBaidu_Lrc(keyWord).Trim();
+                if (String.IsNullOrEmpty(content))
                 {
                     lrcFrm.GetLrcWindow.LoadLrcTitle(keyWord);
                 }
@@ -606,8 +606,8 @@ namespace CsTTPlayer
                     // FileMode.Create overwrites any existing file. Text is saved in GB2312, the
                     // encoding used to write it here.
                     FileStream fs = new FileStream(fileName, FileMode.Create);
-                    byte[] bb = Encoding.GetEncoding("gb2312").GetBytes(lrcFile);
-                    fs.Write(bb, 0, bb.Length);
+                    byte[] data = Encoding.GetEncoding("gb2312").GetBytes(content);
+                    fs.Write(data, 0, data.Length);
 
                     fs.Close();
                     fs.Dispose();

@@ -115,11 +115,11 @@ namespace CsTTPlayer.songSearch
         {
             // Nothing is downloaded until a row has been clicked.
             if (downFileInfo == null) return;
-            string conten = Utils.GetBaidu_Lyric(downFileInfo.Url);
-            if (string.IsNullOrEmpty(conten)) return;
+            string content = Utils.GetBaidu_Lyric(downFileInfo.Url);
+            if (string.IsNullOrEmpty(content)) return;
             // The lyric fetch runs on the UI thread, so the window stays unresponsive until it
             // returns.
-            this.Invoke(new UpdateSearch(DownFile), conten);
+            this.Invoke(new UpdateSearch(DownFile), content);
         }
 
 
