@@ -185,8 +185,7 @@ namespace CsTTPlayer
         private void bt_MouseClick(object sender, MouseEventArgs e)
         {
             UcButton item = (UcButton)sender;
-            int type = item.EventCode;
-            switch ((CsPlayUtils.EventType)type)
+            switch ((CsPlayUtils.EventType)item.EventCode)
             {
                 case CsPlayUtils.EventType.WinClose:
                     this.Close();
@@ -326,8 +325,7 @@ namespace CsTTPlayer
 
         private void volSlider_ValueChange(object sender, EventArgs e)
         {
-            // Slider value is cast to the player's integer volume.
-            m_pAudioplay.settings.volume = (int)volSlider.TrackValue;
+            m_pAudioplay.settings.volume = volSlider.TrackValue;
         }
 
 
@@ -434,11 +432,9 @@ namespace CsTTPlayer
                     }
                     else
                     {
-                        SearchLrcFromBaidu invoker = new SearchLrcFromBaidu(SearchLrc);
-                        object[] pList = { title, _lrcFile };
                         // Invoke from the UI thread runs the search synchronously, with the title
                         // as the search keyword.
-                        this.Invoke(invoker, pList);
+                        this.Invoke(new SearchLrcFromBaidu(SearchLrc), title, _lrcFile);
                     }
                 }
             }
@@ -452,7 +448,7 @@ namespace CsTTPlayer
                 // On play, the sliders turn on and the volume slider takes the player's current
                 // volume. Then the lyrics are reloaded for the new song.
                 volSlider.Enabled = true;
-                volSlider.TrackValue = (int)m_pAudioplay.settings.volume;
+                volSlider.TrackValue = m_pAudioplay.settings.volume;
                 ucSpectrum.StartShowChart();
                 btPlay.Visible = false;
                 btPause.Visible = true;

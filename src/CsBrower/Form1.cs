@@ -185,7 +185,7 @@ namespace CsBrower
         {
           
             //强制将target="_blank"替换为target="_self"
-            if ((int)webBrowser1.ReadyState > (int)WebBrowserReadyState.Interactive)
+            if (webBrowser1.ReadyState > WebBrowserReadyState.Interactive)
             {
                 // Only runs once ReadyState is past Interactive, so all links are present.
                 foreach (HtmlElement ele in webBrowser1.Document.Links)

@@ -169,9 +169,6 @@ namespace CsTTPlayer.control
             bitmapGraphics.DrawLine(new Pen(mc, 0.5f), barHeight / 2, barY, w - barHeight, barY);
             bitmapGraphics.DrawLine(new Pen(mc, 1f), barHeight / 2, barY + 2, w - barHeight, barY + 2);
 
-            //进度条颜色
-            mc = Color.FromArgb(0x6c, 0xb5, 0xce);
-
             //已进度条颜色
             bitmapGraphics.FillRectangle(new SolidBrush(Color.WhiteSmoke),
                 new RectangleF(barHeight / 2, barY + 0.95f, barValue - barHeight, barHeight - 2.5f));

@@ -59,7 +59,7 @@ namespace CsTTPlayer.lrc
         /// </summary>
         public LrcInfo()
         {
-            lineInfo = new List<CsTTPlayer.lrc.LineInfo>();
+            lineInfo = new List<LineInfo>();
         }
 
         public LrcInfo(string title, string author, string time) : this()

@@ -181,15 +181,6 @@ namespace CsTTPlayer.lrcScreen
                 {
                     Graphics g = lbLrc.CreateGraphics();
 
-                    
-                    int renWidth = lbLrc.ClientRectangle.Width;
-                    int renHeight = lbLrc.ClientRectangle.Height;
-
-                    int cenX = renWidth / 2;
-                    int cenY = renHeight / 2;
-
-                    int f = this.Font.Height;
-
                 
                     // A result of -1 is shown as the first line, and any index past the end is
                     // clamped to the last line.
@@ -271,7 +262,7 @@ namespace CsTTPlayer.lrcScreen
                         renderLen++;//应该渲染的字符串增加
 
                         //从加载文字的原文上切割应该渲染的文字
-                        maxg.DrawImage(render, new Rectangle((int)x - 2, (int)(sf.Height / 2) - 2, (int)(span * renderLen) + 1, (int)sf.Height + 1), 0, 0, span * renderLen, sf.Height, GraphicsUnit.Pixel);
+                        maxg.DrawImage(render, new Rectangle(x - 2, (int)(sf.Height / 2) - 2, (int)(span * renderLen) + 1, (int)sf.Height + 1), 0, 0, span * renderLen, sf.Height, GraphicsUnit.Pixel);
 
                         int move_X = 0;             //切割的长度
                         int move_Y = 0;
