@@ -152,15 +152,10 @@ namespace CsTTPlayer.lrcScreen
             // Only one drawing thread at a time. While t is set, further calls do nothing.
             if (t == null)   
             {
-                Monitor.Enter(this);
-                try
+                lock (this)
                 {
                     t = new Thread(new ThreadStart(OnDraw));//做为线程的主方法
                     t.Start();
-                }
-                finally
-                {
-                    Monitor.Exit(this);
                 }
             }
             
