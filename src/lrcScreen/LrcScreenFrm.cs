@@ -196,14 +196,14 @@ namespace CsTTPlayer.lrcScreen
                     x = (lbLrc.Width - (int)sf.Width) / 2;
                     // A line is shown from its own time to the next line's time. The last line
                     // runs until endTime.
-                    string bg = endTime;
-                    string et = list[idx].CurTime;
+                    string et = endTime;
+                    string bg = list[idx].CurTime;
                     if (idx + 1 <= list.Count - 1)
                     {
-                        bg = list[idx + 1].CurTime;
+                        et = list[idx + 1].CurTime;
                     }
-                    double begin = Utils.ToDateTimeLong(et);
-                    double end = Utils.ToDateTimeLong(bg);
+                    double begin = Utils.ToDateTimeLong(bg);
+                    double end = Utils.ToDateTimeLong(et);
                     // Pixels revealed per unit of the time difference. Example: width 240 over a
                     // span of 4000 gives speed 0.06, time = 12 / 0.06 = 200 ms per step, and num =
                     // 240 / 12 = 20 steps.
@@ -227,10 +227,10 @@ namespace CsTTPlayer.lrcScreen
                     // Needs font/font.gif under the startup folder. If it is missing, FromFile
                     // throws, the catch below drops this pass, and the outer loop tries again
                     // after a pause.
-                    TextureBrush textur = new TextureBrush(Image.FromFile(Application.StartupPath + "/font/font.gif"));//加载皮肤
-                    temp.DrawString(text, font, textur, new RectangleF(0, 0, sf.Width, sf.Height));
+                    TextureBrush texture = new TextureBrush(Image.FromFile(Application.StartupPath + "/font/font.gif"));//加载皮肤
+                    temp.DrawString(text, font, texture, new RectangleF(0, 0, sf.Width, sf.Height));
                     // The second copy is drawn one pixel up and to the left to thicken the glyphs.
-                    temp.DrawString(text, font, textur, new RectangleF(-1, -1, sf.Width, sf.Height));
+                    temp.DrawString(text, font, texture, new RectangleF(-1, -1, sf.Width, sf.Height));
                     temp.Dispose();
                     Bitmap render = new Bitmap((int)sf.Width, (int)sf.Height);
                     Graphics rG = Graphics.FromImage(render);
