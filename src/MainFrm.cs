@@ -599,14 +599,8 @@ namespace CsTTPlayer
                 }
                 else
                 {
-                    // FileMode.Create overwrites any existing file. Text is saved in GB2312, the
-                    // encoding used to write it here.
-                    FileStream fs = new FileStream(fileName, FileMode.Create);
-                    byte[] data = Encoding.GetEncoding("gb2312").GetBytes(content);
-                    fs.Write(data, 0, data.Length);
-
-                    fs.Close();
-                    fs.Dispose();
+                    // Saved as the lyric search saves a download, overwriting any existing file.
+                    LrcSearchFrm.SaveLrcFile(fileName, content);
                     Thread.Sleep(10);
                     lrcFrm.GetLrcWindow.LoadLrc(fileName);
                     lrcFrm.GetLrcWindow.StartShowLrc();

@@ -143,17 +143,24 @@ namespace CsTTPlayer.songSearch
                     return;
                 }
             }
-            // FileMode.Create truncates an existing file, which is why overwriting is confirmed
-            // first.
-            using (FileStream fs = new FileStream(lrcfile, FileMode.Create))
+            // SaveLrcFile truncates an existing file, which is why overwriting is confirmed first.
+            SaveLrcFile(lrcfile, content);
+            lbInfo.Invoke(new UpdateSearch(SetSearchStatus), "下载歌词成功！");
+            btDownLoad.Enabled = true;
+        }
+
+        /// <summary>
+        /// Writes a lyric file as the player reads it back, replacing any file of that name.
+        /// </summary>
+        internal static void SaveLrcFile(string file, string content)
+        {
+            // FileMode.Create overwrites an existing file. Lyrics are written as GB2312 bytes, so
+            // characters outside that code page cannot be kept as they are.
+            using (FileStream fs = new FileStream(file, FileMode.Create))
             {
-                // Lyrics are written as GB2312 bytes, so characters outside that code page cannot
-                // be kept as they are.
                 byte[] data = Encoding.GetEncoding("gb2312").GetBytes(content);
                 fs.Write(data, 0, data.Length);
             }
-            lbInfo.Invoke(new UpdateSearch(SetSearchStatus), "下载歌词成功！");
-            btDownLoad.Enabled = true;
         }
 
         internal static string ToLrcFileName(string name)
